@@ -49,6 +49,8 @@ namespace WindowsFormsApplication1.Tests
                 }
                 finally
                 {
+                    // Mono's Container leaves the tray icon live, and its finalizer fails once X is gone.
+                    Campo<NotifyIcon>(form, "notifyIcon1").Dispose();
                     form.Dispose();
                     File.Delete(lnk);
                 }
@@ -154,6 +156,13 @@ namespace WindowsFormsApplication1.Tests
             Cierto(!form.IsDisposed && !form.Visible && Campo<NotifyIcon>(form, "notifyIcon1").Visible, "hidden to tray");
             Campo<ToolStripMenuItem>(form, "configuraciónToolStripMenuItem").PerformClick();
             Cierto(form.Visible, "shown again");
+        }
+
+        private static void TestSalirRemindsAndEndsTheRun(WinLockLess form)
+        {
+            form.BeginInvoke((MethodInvoker)Campo<ToolStripMenuItem>(form, "salirToolStripMenuItem1").PerformClick);
+            Application.Run(form);
+            Cierto(mensajes.Single().StartsWith("Recuerda que aunque el programa no siga activo") && !form.Visible, "exit");
         }
     }
 }
