@@ -1196,6 +1196,7 @@ namespace WindowsFormsApplication1
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
+                this.notifyIcon1.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -49,8 +49,6 @@ namespace WindowsFormsApplication1.Tests
                 }
                 finally
                 {
-                    // Mono's Container leaves the tray icon live, and its finalizer fails once X is gone.
-                    Campo<NotifyIcon>(form, "notifyIcon1").Dispose();
                     form.Dispose();
                     File.Delete(lnk);
                 }
@@ -160,9 +158,17 @@ namespace WindowsFormsApplication1.Tests
 
         private static void TestSalirRemindsAndEndsTheRun(WinLockLess form)
         {
-            form.BeginInvoke((MethodInvoker)Campo<ToolStripMenuItem>(form, "salirToolStripMenuItem1").PerformClick);
-            Application.Run(form);
-            Cierto(mensajes.Single().StartsWith("Recuerda que aunque el programa no siga activo") && !form.Visible, "exit");
+            // Program.Main makes its own form; Salir on it must end Main's run and dispose the tray icon.
+            WinLockLess principal = null;
+            bool liberado = false;
+            form.BeginInvoke((MethodInvoker)delegate
+            {
+                principal = Application.OpenForms.OfType<WinLockLess>().Last();
+                Campo<NotifyIcon>(principal, "notifyIcon1").Disposed += delegate { liberado = true; };
+                Campo<ToolStripMenuItem>(principal, "salirToolStripMenuItem1").PerformClick();
+            });
+            typeof(WinLockLess).Assembly.EntryPoint.Invoke(null, null);
+            Cierto(mensajes.Single().StartsWith("Recuerda que aunque el programa no siga activo") && principal != form && principal.IsDisposed && liberado, "exit");
         }
     }
 }
