@@ -1,11 +1,13 @@
 // Runs each test against a WinLockLess made as Program.Main makes it and shown, under Xvfb.
 // A timer answers every message box and keeps its text in mensajes; the last line is the summary.
+// Each test starts and ends with an empty rule store (stubs/AccessControl.cs).
 namespace WindowsFormsApplication1.Tests
 {
     using IWshRuntimeLibrary;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Drawing;
     using System.IO;
     using System.Linq;
     using System.Reflection;
@@ -16,6 +18,8 @@ namespace WindowsFormsApplication1.Tests
         private static readonly List<string> mensajes = new List<string>();
 
         private static readonly string lnk = Environment.GetFolderPath(Environment.SpecialFolder.Startup) + "\\winlockless.lnk";
+
+        private static readonly string almacen = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WinLockLess.acl");
 
         [STAThread]
         private static int Main()
@@ -34,6 +38,7 @@ namespace WindowsFormsApplication1.Tests
             foreach (MethodInfo test in typeof(WinLockLessTests).GetMethods(BindingFlags.NonPublic | BindingFlags.Static).Where(m => m.Name.StartsWith("Test")))
             {
                 mensajes.Clear();
+                BorrarAlmacen();
                 WinLockLess form = new WinLockLess();
                 form.Show();
                 try
@@ -51,6 +56,7 @@ namespace WindowsFormsApplication1.Tests
                 {
                     form.Dispose();
                     File.Delete(lnk);
+                    BorrarAlmacen();
                 }
             }
             Console.WriteLine(passed + " passed, " + failed + " failed");
@@ -60,6 +66,20 @@ namespace WindowsFormsApplication1.Tests
         private static T Campo<T>(WinLockLess form, string nombre)
         {
             return (T)typeof(WinLockLess).GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static void BorrarAlmacen()
+        {
+            if (Directory.Exists(almacen))
+            {
+                Directory.Delete(almacen, true);
+            }
+        }
+
+        private static bool EsIcono(Icon icono, string recurso)
+        {
+            Icon esperado = new Icon(typeof(WinLockLess).Assembly.GetManifestResourceStream("WinLockLess.Resources." + recurso));
+            return icono.ToBitmap().GetPixel(0, 0) == esperado.ToBitmap().GetPixel(0, 0);
         }
 
         private static void Cierto(bool condicion, string que)
@@ -93,8 +113,15 @@ namespace WindowsFormsApplication1.Tests
             Cierto((string)boton.Image.Tag == "ok", "blink ticks");
             boton.PerformClick();
             Cierto(!Campo<Timer>(form, "timer2").Enabled && (string)boton.Image.Tag == "ok", "blink stopped");
-            // Mono refuses registry ACLs, so the code's own message for a refused rule is what runs.
-            Cierto(mensajes.Any(m => m.StartsWith("Algún permiso no ha podido aplicarse") && m.EndsWith("HKCU\\Software\\Microsoft\\Windows\\CurrentVersion\\Run")), "refused rule reported");
+            Cierto(mensajes.Count == 0 && Campo<CheckBox>(form, "checkBox1").ForeColor == Color.DarkGreen, "rule applied");
+            using (WinLockLess otra = new WinLockLess())
+            {
+                CheckBox leida = Campo<CheckBox>(otra, "checkBox1");
+                Cierto(leida.Checked && leida.ForeColor == Color.DarkGreen && Campo<CheckBox>(otra, "checkBox2").ForeColor == Color.Maroon, "rule read back at start");
+            }
+            Campo<CheckBox>(form, "checkBox1").Checked = false;
+            boton.PerformClick();
+            Cierto(Campo<CheckBox>(form, "checkBox1").ForeColor == Color.Maroon, "rule removed");
         }
 
         private static void TestLanzarAlInicioCreatesAndDeletesShortcut(WinLockLess form)
@@ -140,11 +167,17 @@ namespace WindowsFormsApplication1.Tests
             ToolStripMenuItem proteger = Campo<ToolStripMenuItem>(form, "protegerToolStripMenuItem");
             ToolStripMenuItem desproteger = Campo<ToolStripMenuItem>(form, "revertirToolStripMenuItem1");
             GroupBox usuario = Campo<GroupBox>(form, "groupBox2");
+            // The registry boxes; as root the system ones count too. The startup folder is checked below.
+            CheckBox[] ramas = new[] { 1, 2, 8, 10, 13, 3, 4, 5, 9, 11 }.Select(n => Campo<CheckBox>(form, "checkBox" + n)).ToArray();
             proteger.PerformClick();
             Cierto(proteger.Checked && !desproteger.Checked && usuario.Controls.Cast<CheckBox>().All(c => c.Checked), "protected flags");
+            Cierto(ramas.All(c => c.ForeColor == Color.DarkGreen) && EsIcono(icono.Icon, "on.ico"), "protected colours and icon");
             Cierto(mensajes.Last().StartsWith("Se han activado todas las protecciones") && icono.BalloonTipTitle.Contains("y ha protegido el sistema") && !form.Visible, "protected notice");
+            // Mono has no startup folder, and its registry no User Shell Folders value to make one from.
+            Cierto(mensajes.Any(m => m.StartsWith("No se ha podido crear una carpeta que no existe")) && Campo<CheckBox>(form, "checkBox6").ForeColor == Color.Maroon, "startup folder reported");
             desproteger.PerformClick();
             Cierto(!proteger.Checked && desproteger.Checked && usuario.Controls.Cast<CheckBox>().All(c => !c.Checked), "unprotected flags");
+            Cierto(ramas.All(c => c.ForeColor == Color.Maroon) && EsIcono(icono.Icon, "off.ico"), "unprotected colours and icon");
             Cierto(mensajes.Last().StartsWith("Se han desactivado todas las protecciones") && icono.BalloonTipTitle.Contains("pero NO ha protegido"), "unprotected notice");
         }
 
