@@ -28,9 +28,10 @@ namespace System.Security.AccessControl
 
         internal void Load(string name)
         {
-            if (File.Exists(StoreFile(name)))
+            string file = StoreFile(name);
+            if (File.Exists(file))
             {
-                foreach (string line in File.ReadAllLines(StoreFile(name)))
+                foreach (string line in File.ReadAllLines(file))
                 {
                     this.rules.Add(line.Split('\t'));
                 }
@@ -68,10 +69,10 @@ namespace System.Security.AccessControl
         public void ModifyAccessRule(AccessControlModification modification, AccessRule rule, out bool modified)
         {
             int rights = (int)((RegistryAccessRule)rule).RegistryRights;
-            modified = true;
             if (modification == AccessControlModification.Add)
             {
                 this.Add(rule, rights);
+                modified = true;
             }
             else
             {
