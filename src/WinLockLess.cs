@@ -166,7 +166,7 @@ namespace WindowsFormsApplication1
 
             try
             {
-                string text3 = "http://syleria.example/winlockless/winlockless.xml";
+                string text3 = "https://syleria.example/winlockless/winlockless.xml";
                 xmlTextReader = new XmlTextReader(text3);
                 xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                 xmlTextReader.XmlResolver = null;
@@ -255,6 +255,7 @@ namespace WindowsFormsApplication1
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             Icon icon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.notok.ico"));
             Icon icon2 = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
+            Image image = this.button1.Image;
             if ((string)this.button1.Image.Tag == "notok")
             {
                 this.button1.Image = icon.ToBitmap();
@@ -265,6 +266,9 @@ namespace WindowsFormsApplication1
                 this.button1.Image = icon2.ToBitmap();
                 this.button1.Image.Tag = "notok";
             }
+            image.Dispose();
+            icon.Dispose();
+            icon2.Dispose();
         }
 
         /// <summary>
@@ -289,6 +293,8 @@ namespace WindowsFormsApplication1
                 {
                     cb.ForeColor = Color.Maroon;
                 }
+                key2.Close();
+                key.Close();
             }
             catch
             {
@@ -403,7 +409,7 @@ namespace WindowsFormsApplication1
                     IWshShortcut wshShortcut = (IWshShortcut)wshShell.CreateShortcut(folderPath + "\\winlockless.lnk");
                     wshShortcut.TargetPath = location;
                     wshShortcut.Description = "WinLockLess";
-                    wshShortcut.IconLocation = folderPath;
+                    wshShortcut.IconLocation = location;
                     try
                     {
                         wshShortcut.Save();

@@ -10,7 +10,9 @@ namespace WindowsFormsApplication1.Tests
     using System.Drawing;
     using System.IO;
     using System.Linq;
+    using System.Net;
     using System.Reflection;
+    using System.Text;
     using System.Windows.Forms;
 
     internal static class WinLockLessTests
@@ -98,6 +100,35 @@ namespace WindowsFormsApplication1.Tests
             string[] menu = icono.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Image == null ? "" : i.Text).ToArray();
             Cierto(menu.SequenceEqual(new[] { "Elevar Privilegios", "Proteger Todo", "Desproteger Todo", "Configuración", "Salir" }), "tray menu: " + string.Join(",", menu));
             Cierto(!Campo<Timer>(form, "timer2").Enabled && (string)Campo<Button>(form, "button1").Image.Tag == "ok", "nothing pending");
+        }
+
+        private static void TestStartAsksToDownloadANewerVersion(WinLockLess form)
+        {
+            // The update document is served here, and only over https: read over http, it could be anyone's.
+            WebRequest.RegisterPrefix("https://syleria.example/", new Actualizacion());
+            typeof(WinLockLess).GetMethod("checkversion", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { typeof(WinLockLess).Assembly.GetName().Version });
+            Cierto(mensajes.Any(m => m.StartsWith("Existe una nueva versión del programa que puedes descargar Mejoras:\n\ncambios\n\n")), "newer version offered");
+        }
+
+        private class Actualizacion : WebRequest, IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return this;
+            }
+
+            public override WebResponse GetResponse()
+            {
+                return new Documento();
+            }
+        }
+
+        private class Documento : WebResponse
+        {
+            public override Stream GetResponseStream()
+            {
+                return new MemoryStream(Encoding.UTF8.GetBytes("<winlockless><version>9.0</version><url>https://syleria.example/descarga</url><changelog>cambios</changelog></winlockless>"));
+            }
         }
 
         private static void TestCheckingABoxBlinksAndButtonAppliesIt(WinLockLess form)
