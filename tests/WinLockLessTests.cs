@@ -112,7 +112,7 @@ namespace WindowsFormsApplication1.Tests
 
         private class Actualizacion : WebRequest, IWebRequestCreate
         {
-            public WebRequest Create(Uri uri)
+            WebRequest IWebRequestCreate.Create(Uri uri)
             {
                 return this;
             }
