@@ -94,7 +94,7 @@ namespace WindowsFormsApplication1
             // copy exists. The exit happens before any UI is built.
             if (this.instancias())
             {
-                int num = (int)MessageBox.Show("El programa ya se está ejecutando", "WinLockLess", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("El programa ya se está ejecutando", "WinLockLess", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 Environment.Exit(0);
             }
 
@@ -118,12 +118,8 @@ namespace WindowsFormsApplication1
             this.button1.Image = icon2.ToBitmap();
             // The blinking logic reads this Tag, not the bitmap.
             this.button1.Image.Tag = "ok";
-            new AssemblyName(Assembly.GetExecutingAssembly().FullName);
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
-            string[] array = version.ToString().Split(new char[]
-            {
-                '.'
-            });
+            string[] array = version.ToString().Split('.');
             this.label3.Text = "v. " + array[0] + "." + array[1];
             this.pictureBox3.Image = icon.ToBitmap();
             // The shield picture stays visible and the online version check is skipped when
@@ -182,23 +178,19 @@ namespace WindowsFormsApplication1
                         }
                         else if (xmlTextReader.NodeType == XmlNodeType.Text && xmlTextReader.HasValue)
                         {
-                            string text6;
-                            if ((text6 = text4) != null)
+                            switch (text4)
                             {
-                                switch (text6)
-                                {
-                                    case "version":
-                                        buildVersion = new Version(xmlTextReader.Value);
-                                        break;
+                                case "version":
+                                    buildVersion = new Version(xmlTextReader.Value);
+                                    break;
 
-                                    case "url":
-                                        text = xmlTextReader.Value;
-                                        break;
+                                case "url":
+                                    text = xmlTextReader.Value;
+                                    break;
 
-                                    case "changelog":
-                                        text2 = xmlTextReader.Value;
-                                        break;
-                                }
+                                case "changelog":
+                                    text2 = xmlTextReader.Value;
+                                    break;
                             }
                         }
                     }
@@ -309,33 +301,23 @@ namespace WindowsFormsApplication1
         private void comprobarEstado()
         {
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
-            RegistryHive parentKey = RegistryHive.CurrentUser;
-            this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox1);
-            parentKey = RegistryHive.CurrentUser;
-            this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox2);
-            parentKey = RegistryHive.CurrentUser;
-            this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox8);
+            this.comprobarestadoEx(user, RegistryHive.CurrentUser, "Software\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox1);
+            this.comprobarestadoEx(user, RegistryHive.CurrentUser, "Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox2);
+            this.comprobarestadoEx(user, RegistryHive.CurrentUser, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox8);
             // RunOnce and RunOnceEx share checkBox8. The second call sets the final color, while
             // either call can check the box.
-            this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox8);
-            parentKey = RegistryHive.CurrentUser;
-            this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox10);
-            parentKey = RegistryHive.CurrentUser;
-            this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox13);
+            this.comprobarestadoEx(user, RegistryHive.CurrentUser, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox8);
+            this.comprobarestadoEx(user, RegistryHive.CurrentUser, "Software\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox10);
+            this.comprobarestadoEx(user, RegistryHive.CurrentUser, "Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox13);
             if (IsElevated)
             {
                 this.Text = "WinLockLess (con privilegios)";
-                parentKey = RegistryHive.LocalMachine;
-                this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox3);
-                parentKey = RegistryHive.LocalMachine;
-                this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox4);
-                parentKey = RegistryHive.LocalMachine;
-                this.comprobarestadoEx(user, parentKey, "SYSTEM\\CurrentControlSet\\Control\\SafeBoot", RegistryRights.SetValue | RegistryRights.CreateSubKey | RegistryRights.Delete, this.checkBox5);
-                parentKey = RegistryHive.LocalMachine;
-                this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox9);
-                this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox9);
-                parentKey = RegistryHive.LocalMachine;
-                this.comprobarestadoEx(user, parentKey, "Software\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox11);
+                this.comprobarestadoEx(user, RegistryHive.LocalMachine, "Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox3);
+                this.comprobarestadoEx(user, RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox4);
+                this.comprobarestadoEx(user, RegistryHive.LocalMachine, "SYSTEM\\CurrentControlSet\\Control\\SafeBoot", RegistryRights.SetValue | RegistryRights.CreateSubKey | RegistryRights.Delete, this.checkBox5);
+                this.comprobarestadoEx(user, RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox9);
+                this.comprobarestadoEx(user, RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnceEx", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox9);
+                this.comprobarestadoEx(user, RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox11);
 
                 string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
                 string environmentVariable = Environment.GetEnvironmentVariable("SystemRoot");
@@ -404,7 +386,6 @@ namespace WindowsFormsApplication1
                 if (!File.Exists(folderPath + "\\winlockless.lnk"))
                 {
                     string location = Assembly.GetExecutingAssembly().Location;
-                    FileInfo fileInfo = new FileInfo(location);
                     WshShell wshShell = new WshShell();
                     IWshShortcut wshShortcut = (IWshShortcut)wshShell.CreateShortcut(folderPath + "\\winlockless.lnk");
                     wshShortcut.TargetPath = location;
@@ -418,7 +399,7 @@ namespace WindowsFormsApplication1
                     {
                         // Resetting the box raises CheckedChanged, which starts the button
                         // blinking again.
-                        int num = (int)MessageBox.Show("WinLockLess no se ha podido grabar en la carpeta de inicio, probablemente porque este propio programa lo está impidiendo. Desbloquea primero.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show("WinLockLess no se ha podido grabar en la carpeta de inicio, probablemente porque este propio programa lo está impidiendo. Desbloquea primero.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         this.checkBox7.Checked = false;
                     }
                 }
@@ -431,7 +412,7 @@ namespace WindowsFormsApplication1
                 }
                 catch
                 {
-                    int num2 = (int)MessageBox.Show("No se ha podido borrar el acceso directo en la carpeta, comprueba los permisos.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show("No se ha podido borrar el acceso directo en la carpeta, comprueba los permisos.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
         }
@@ -530,28 +511,24 @@ namespace WindowsFormsApplication1
                 this.comprobarEstado();
 
                 bool flag = true;
-                foreach (object obj in this.groupBox3.Controls)
+                foreach (CheckBox checkBox in this.groupBox3.Controls)
                 {
-                    CheckBox checkBox = (CheckBox)obj;
                     flag &= checkBox.Checked;
                 }
-                foreach (object obj2 in this.groupBox2.Controls)
+                foreach (CheckBox checkBox in this.groupBox2.Controls)
                 {
-                    CheckBox checkBox2 = (CheckBox)obj2;
-                    flag &= checkBox2.Checked;
+                    flag &= checkBox.Checked;
                 }
                 this.protegerToolStripMenuItem.Checked = flag;
 
                 flag = true;
-                foreach (object obj3 in this.groupBox3.Controls)
+                foreach (CheckBox checkBox in this.groupBox3.Controls)
                 {
-                    CheckBox checkBox3 = (CheckBox)obj3;
-                    flag &= !checkBox3.Checked;
+                    flag &= !checkBox.Checked;
                 }
-                foreach (object obj4 in this.groupBox2.Controls)
+                foreach (CheckBox checkBox in this.groupBox2.Controls)
                 {
-                    CheckBox checkBox4 = (CheckBox)obj4;
-                    flag &= !checkBox4.Checked;
+                    flag &= !checkBox.Checked;
                 }
                 this.revertirToolStripMenuItem1.Checked = flag;
 
@@ -642,7 +619,7 @@ namespace WindowsFormsApplication1
                 if (string.Compare(location.ToLower(), wshShortcut.TargetPath.ToLower()) != 0)
                 {
                     this.Show();
-                    int num = (int)MessageBox.Show("¡Cuidado! El enlace directo en la carpeta de incio hacia WinLockLess parece que no apunta al ejecutable original. Puede que haya sido modificado sin permiso. Revisa la carpeta de incicio o borra y vuelve a crear el enlace.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show("¡Cuidado! El enlace directo en la carpeta de incio hacia WinLockLess parece que no apunta al ejecutable original. Puede que haya sido modificado sin permiso. Revisa la carpeta de incicio o borra y vuelve a crear el enlace.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
         }
@@ -650,7 +627,7 @@ namespace WindowsFormsApplication1
         private void salirToolStripMenuItem1_Click(object sender, EventArgs e)
         {
             // The ACL changes stay on the keys and folders after exit; nothing is reverted here.
-            int num = (int)MessageBox.Show("Recuerda que aunque el programa no siga activo, los permisos permanecerán aplicados.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show("Recuerda que aunque el programa no siga activo, los permisos permanecerán aplicados.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             Application.Exit();
         }
 
@@ -662,7 +639,7 @@ namespace WindowsFormsApplication1
         {
             if (this.checkBox1.Checked & e.Button == MouseButtons.Left)
             {
-                int num = (int)MessageBox.Show("Esta rama del registro es usada también por programas legítimos. Bloquearla no impedirá su funcionamiento, pero sí que se inicien al arrancar Windows.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Esta rama del registro es usada también por programas legítimos. Bloquearla no impedirá su funcionamiento, pero sí que se inicien al arrancar Windows.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -674,7 +651,7 @@ namespace WindowsFormsApplication1
         {
             if (this.checkBox3.Checked & !this.IsElevated)
             {
-                int num = (int)MessageBox.Show("Debes elevar privilegios para tener acceso a estas opciones y poder así proteger el sistema.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Debes elevar privilegios para tener acceso a estas opciones y poder así proteger el sistema.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 this.checkBox3.Checked = false;
             }
         }
@@ -683,7 +660,7 @@ namespace WindowsFormsApplication1
         {
             if (this.checkBox4.Checked & !this.IsElevated)
             {
-                int num = (int)MessageBox.Show("Debes elevar privilegios para tener acceso a estas opciones y poder así proteger el sistema.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Debes elevar privilegios para tener acceso a estas opciones y poder así proteger el sistema.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 this.checkBox4.Checked = false;
             }
         }
@@ -692,7 +669,7 @@ namespace WindowsFormsApplication1
         {
             if (this.checkBox5.Checked & !this.IsElevated)
             {
-                int num = (int)MessageBox.Show("Debes elevar privilegios para tener acceso a estas opciones y poder así proteger el sistema.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Debes elevar privilegios para tener acceso a estas opciones y poder así proteger el sistema.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 this.checkBox5.Checked = false;
             }
         }
@@ -701,7 +678,7 @@ namespace WindowsFormsApplication1
         {
             if (this.checkBox6.Checked & e.Button == MouseButtons.Left)
             {
-                int num = (int)MessageBox.Show("Esta carpeta es usada también por programas legítimos. Bloquearla no impedirá su funcionamiento, pero sí que se inicien al arrancar Windows.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Esta carpeta es usada también por programas legítimos. Bloquearla no impedirá su funcionamiento, pero sí que se inicien al arrancar Windows.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -719,24 +696,22 @@ namespace WindowsFormsApplication1
         /// </summary>
         private void protegerToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            foreach (object obj in this.groupBox2.Controls)
+            foreach (CheckBox checkBox in this.groupBox2.Controls)
             {
-                CheckBox checkBox = (CheckBox)obj;
                 checkBox.Checked = true;
             }
             if (this.IsElevated)
             {
-                foreach (object obj2 in this.groupBox3.Controls)
+                foreach (CheckBox checkBox in this.groupBox3.Controls)
                 {
-                    CheckBox checkBox2 = (CheckBox)obj2;
-                    checkBox2.Checked = true;
+                    checkBox.Checked = true;
                 }
             }
             this.proteger();
             this.comprobarEstado();
             this.revertirToolStripMenuItem1.Checked = false;
             this.protegerToolStripMenuItem.Checked = true;
-            int num = (int)MessageBox.Show("Se han activado todas las protecciones. No es necesario que el programa se mantenga activo para que sigan aplicadas.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show("Se han activado todas las protecciones. No es necesario que el programa se mantenga activo para que sigan aplicadas.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             this.timer2.Enabled = false;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             Icon icon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
@@ -754,22 +729,20 @@ namespace WindowsFormsApplication1
         {
             if (this.IsElevated)
             {
-                foreach (object obj in this.groupBox3.Controls)
+                foreach (CheckBox checkBox in this.groupBox3.Controls)
                 {
-                    CheckBox checkBox = (CheckBox)obj;
                     checkBox.Checked = false;
                 }
             }
-            foreach (object obj2 in this.groupBox2.Controls)
+            foreach (CheckBox checkBox in this.groupBox2.Controls)
             {
-                CheckBox checkBox2 = (CheckBox)obj2;
-                checkBox2.Checked = false;
+                checkBox.Checked = false;
             }
             this.proteger();
             this.comprobarEstado();
             this.protegerToolStripMenuItem.Checked = false;
             this.revertirToolStripMenuItem1.Checked = true;
-            int num = (int)MessageBox.Show("Se han desactivado todas las protecciones. No es necesario que el programa se mantenga activo para que sigan aplicadas.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show("Se han desactivado todas las protecciones. No es necesario que el programa se mantenga activo para que sigan aplicadas.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             this.timer2.Enabled = false;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             Icon icon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
@@ -788,7 +761,7 @@ namespace WindowsFormsApplication1
         /// </summary>
         private bool aplicar(string lmcu, string rama, string addorremove, RegistryRights permisos)
         {
-            bool flag = true;
+            bool modified;
 
             RegistryHive hive = RegistryHive.LocalMachine;
             if (lmcu == "cu")
@@ -814,22 +787,20 @@ namespace WindowsFormsApplication1
                     return false;
                 }
                 string b = Environment.UserDomainName + "\\" + Environment.UserName;
-                RegistrySecurity registrySecurity = new RegistrySecurity();
-                RegistrySecurity registrySecurity2 = new RegistrySecurity();
-                registrySecurity = key2.GetAccessControl(AccessControlSections.Access);
-                registrySecurity2 = key.GetAccessControl(AccessControlSections.Access);
+                RegistrySecurity registrySecurity = key2.GetAccessControl(AccessControlSections.Access);
+                RegistrySecurity registrySecurity2 = key.GetAccessControl(AccessControlSections.Access);
                 // ContainerInherit carries the deny onto subkeys under the key. A removal matches
                 // a rule with these same rights, so permisos must equal what was added.
                 RegistryAccessRule accessRule = new RegistryAccessRule(b, permisos, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Deny);
                 if (addorremove == "add")
                 {
-                    registrySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule, out flag);
-                    registrySecurity2.ModifyAccessRule(AccessControlModification.Add, accessRule, out flag);
+                    registrySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule, out modified);
+                    registrySecurity2.ModifyAccessRule(AccessControlModification.Add, accessRule, out modified);
                 }
                 else
                 {
-                    registrySecurity.ModifyAccessRule(AccessControlModification.Remove, accessRule, out flag);
-                    registrySecurity2.ModifyAccessRule(AccessControlModification.Remove, accessRule, out flag);
+                    registrySecurity.ModifyAccessRule(AccessControlModification.Remove, accessRule, out modified);
+                    registrySecurity2.ModifyAccessRule(AccessControlModification.Remove, accessRule, out modified);
                 }
                 // Both security descriptors are prepared before either is written; the 32-bit view
                 // is written first.
@@ -862,8 +833,7 @@ namespace WindowsFormsApplication1
                 {
                     if (string.Compare(carpeta, "") == 0)
                     {
-                        RegistryHive hive = RegistryHive.CurrentUser;
-                        string value = RegistryKey.OpenBaseKey(hive, RegistryView.Registry64).OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\User Shell Folders").GetValue("Startup").ToString();
+                        string value = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64).OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\User Shell Folders").GetValue("Startup").ToString();
                         Directory.CreateDirectory(value);
                         carpeta = value;
                     }
@@ -993,8 +963,7 @@ namespace WindowsFormsApplication1
 
             // The per-user and common startup folders are denied to the current user; hosts,
             // further down, is denied to Everyone.
-            string user;
-            user = Environment.UserDomainName + "\\" + Environment.UserName;
+            string user = Environment.UserDomainName + "\\" + Environment.UserName;
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
             if (this.checkBox6.Checked & this.checkBox6.ForeColor == Color.Maroon)
             {
@@ -1005,7 +974,6 @@ namespace WindowsFormsApplication1
                 this.aplicarFolder(path, user, "remove");
             }
 
-            user = Environment.UserDomainName + "\\" + Environment.UserName;
             path = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
 
             if (this.checkBox12.Checked & this.checkBox12.ForeColor == Color.Maroon)
@@ -1077,7 +1045,7 @@ namespace WindowsFormsApplication1
         {
             if (this.checkBox7.Checked & e.Button == MouseButtons.Left)
             {
-                int num = (int)MessageBox.Show("Recuerda que NO es necesario que el programa se lance en el inicio para que las protecciones se mantengan aplicadas.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Recuerda que NO es necesario que el programa se lance en el inicio para que las protecciones se mantengan aplicadas.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
