@@ -101,27 +101,25 @@ namespace WindowsFormsApplication1
             this.InitializeComponent();
             this.timer2.Tick += new EventHandler(this.timer2_Tick);
             this.timer2.Interval = 1000;
-            // Menu items are addressed by index in the AddRange order of InitializeComponent: 0
-            // Elevar, 1 Proteger, 2 Desproteger, 3 Configuración, 4 Salir. Reordering the menu
-            // moves these images. ok.ico is also reused for the button.
+            // ok.ico is also reused for the button.
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            Icon icon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.shield.ico"));
-            this.contextMenuStrip2.Items[0].Image = icon.ToBitmap();
-            Icon icon2 = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
-            this.contextMenuStrip2.Items[1].Image = icon2.ToBitmap();
-            Icon icon3 = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.config.ico"));
-            this.contextMenuStrip2.Items[3].Image = icon3.ToBitmap();
-            Icon icon4 = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.Delete.ico"));
-            this.contextMenuStrip2.Items[2].Image = icon4.ToBitmap();
-            Icon icon5 = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.exit.ico"));
-            this.contextMenuStrip2.Items[4].Image = icon5.ToBitmap();
-            this.button1.Image = icon2.ToBitmap();
+            Icon shieldIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.shield.ico"));
+            this.elevarToolStripMenuItem.Image = shieldIcon.ToBitmap();
+            Icon okIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
+            this.protegerToolStripMenuItem.Image = okIcon.ToBitmap();
+            Icon configIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.config.ico"));
+            this.configuraciónToolStripMenuItem.Image = configIcon.ToBitmap();
+            Icon deleteIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.Delete.ico"));
+            this.revertirToolStripMenuItem1.Image = deleteIcon.ToBitmap();
+            Icon exitIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.exit.ico"));
+            this.salirToolStripMenuItem1.Image = exitIcon.ToBitmap();
+            this.button1.Image = okIcon.ToBitmap();
             // The blinking logic reads this Tag, not the bitmap.
             this.button1.Image.Tag = "ok";
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
             string[] array = version.ToString().Split('.');
             this.label3.Text = "v. " + array[0] + "." + array[1];
-            this.pictureBox3.Image = icon.ToBitmap();
+            this.pictureBox3.Image = shieldIcon.ToBitmap();
             // The shield picture stays visible and the online version check is skipped when
             // elevated, so a relaunch through Elevar does not check again.
             if (!this.IsElevated)
@@ -245,22 +243,22 @@ namespace WindowsFormsApplication1
         private void timer2_Tick(object sender, EventArgs e)
         {
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            Icon icon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.notok.ico"));
-            Icon icon2 = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
+            Icon notokIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.notok.ico"));
+            Icon okIcon = new Icon(executingAssembly.GetManifestResourceStream("WinLockLess.Resources.ok.ico"));
             Image image = this.button1.Image;
             if ((string)this.button1.Image.Tag == "notok")
             {
-                this.button1.Image = icon.ToBitmap();
+                this.button1.Image = notokIcon.ToBitmap();
                 this.button1.Image.Tag = "ok";
             }
             else
             {
-                this.button1.Image = icon2.ToBitmap();
+                this.button1.Image = okIcon.ToBitmap();
                 this.button1.Image.Tag = "notok";
             }
             image.Dispose();
-            icon.Dispose();
-            icon2.Dispose();
+            notokIcon.Dispose();
+            okIcon.Dispose();
         }
 
         /// <summary>
@@ -1176,9 +1174,8 @@ namespace WindowsFormsApplication1
         }
 
         /// <summary>
-        /// The AddRange order of contextMenuStrip2 fixes the item indexes the constructor uses for
-        /// icons. timer1.Interval set here is replaced in the constructor. The notify icon's
-        /// DoubleClick is wired to the Configuración handler.
+        /// timer1.Interval set here is replaced in the constructor. The notify icon's DoubleClick is
+        /// wired to the Configuración handler.
         /// </summary>
         private void InitializeComponent()
         {
