@@ -117,8 +117,8 @@ namespace WindowsFormsApplication1
             // The blinking logic reads this Tag, not the bitmap.
             this.button1.Image.Tag = "ok";
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
-            string[] array = version.ToString().Split('.');
-            this.label3.Text = "v. " + array[0] + "." + array[1];
+            string[] versionParts = version.ToString().Split('.');
+            this.label3.Text = "v. " + versionParts[0] + "." + versionParts[1];
             this.pictureBox3.Image = shieldIcon.ToBitmap();
             // The shield picture stays visible and the online version check is skipped when
             // elevated, so a relaunch through Elevar does not check again.
@@ -154,40 +154,40 @@ namespace WindowsFormsApplication1
         private void checkversion(Version curVersion)
         {
             Version buildVersion = null;
-            string text = "";
-            string text2 = "";
+            string url = "";
+            string changelog = "";
             XmlTextReader xmlTextReader = null;
 
             try
             {
-                string text3 = "https://syleria.example/winlockless/winlockless.xml";
-                xmlTextReader = new XmlTextReader(text3);
+                string documentUrl = "https://syleria.example/winlockless/winlockless.xml";
+                xmlTextReader = new XmlTextReader(documentUrl);
                 xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                 xmlTextReader.XmlResolver = null;
                 xmlTextReader.MoveToContent();
-                string text4 = "";
+                string elementName = "";
                 if (xmlTextReader.NodeType == XmlNodeType.Element && xmlTextReader.Name == "winlockless")
                 {
                     while (xmlTextReader.Read())
                     {
                         if (xmlTextReader.NodeType == XmlNodeType.Element)
                         {
-                            text4 = xmlTextReader.Name;
+                            elementName = xmlTextReader.Name;
                         }
                         else if (xmlTextReader.NodeType == XmlNodeType.Text && xmlTextReader.HasValue)
                         {
-                            switch (text4)
+                            switch (elementName)
                             {
                                 case "version":
                                     buildVersion = new Version(xmlTextReader.Value);
                                     break;
 
                                 case "url":
-                                    text = xmlTextReader.Value;
+                                    url = xmlTextReader.Value;
                                     break;
 
                                 case "changelog":
-                                    text2 = xmlTextReader.Value;
+                                    changelog = xmlTextReader.Value;
                                     break;
                             }
                         }
@@ -210,13 +210,13 @@ namespace WindowsFormsApplication1
             if (curVersion.CompareTo(buildVersion) < 0)
             {
                 string caption = "Nueva versión detectada " + buildVersion;
-                string text5 = "Existe una nueva versión del programa que puedes descargar Mejoras:\n\n" + text2 + "\n\n. ¿Quieres descargarla?";
-                if (DialogResult.Yes == MessageBox.Show(this, text5, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
+                string message = "Existe una nueva versión del programa que puedes descargar Mejoras:\n\n" + changelog + "\n\n. ¿Quieres descargarla?";
+                if (DialogResult.Yes == MessageBox.Show(this, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                 {
                     Uri downloadUri;
                     // The url from the document is opened only when it parses as an absolute http
                     // or https URI; otherwise answering Yes does nothing.
-                    if (Uri.TryCreate(text, UriKind.Absolute, out downloadUri) && (downloadUri.Scheme == Uri.UriSchemeHttp || downloadUri.Scheme == Uri.UriSchemeHttps))
+                    if (Uri.TryCreate(url, UriKind.Absolute, out downloadUri) && (downloadUri.Scheme == Uri.UriSchemeHttp || downloadUri.Scheme == Uri.UriSchemeHttps))
                     {
                         Process.Start(downloadUri.AbsoluteUri);
                     }
@@ -268,13 +268,13 @@ namespace WindowsFormsApplication1
         /// still pending. A missing key comes back from OpenSubKey as null, onOrOffReg catches the
         /// resulting failure, and the key reads as unprotected.
         /// </summary>
-        private void comprobarestadoEx(string user, RegistryHive parentKey, string rama, RegistryRights rr, CheckBox cb)
+        private void comprobarestadoEx(string user, RegistryHive hive, string rama, RegistryRights permisos, CheckBox cb)
         {
             try
             {
-                RegistryKey key = RegistryKey.OpenBaseKey(parentKey, RegistryView.Registry64).OpenSubKey(rama, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions);
-                RegistryKey key2 = RegistryKey.OpenBaseKey(parentKey, RegistryView.Registry32).OpenSubKey(rama, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions);
-                if (this.onOrOffReg(key2, user, rr) & this.onOrOffReg(key, user, rr))
+                RegistryKey key = RegistryKey.OpenBaseKey(hive, RegistryView.Registry64).OpenSubKey(rama, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions);
+                RegistryKey key2 = RegistryKey.OpenBaseKey(hive, RegistryView.Registry32).OpenSubKey(rama, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions);
+                if (this.onOrOffReg(key2, user, permisos) & this.onOrOffReg(key, user, permisos))
                 {
                     cb.ForeColor = Color.DarkGreen;
                     cb.Checked = true;
@@ -318,8 +318,8 @@ namespace WindowsFormsApplication1
                 this.comprobarestadoEx(user, RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer\\Run", RegistryRights.SetValue | RegistryRights.CreateSubKey, this.checkBox11);
 
                 string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
-                string environmentVariable = Environment.GetEnvironmentVariable("SystemRoot");
-                environmentVariable += "\\system32\\drivers\\etc\\hosts";
+                string hosts = Environment.GetEnvironmentVariable("SystemRoot");
+                hosts += "\\system32\\drivers\\etc\\hosts";
 
                 if (this.onOrOffFolder(folderPath, user, FileSystemRights.WriteData | FileSystemRights.AppendData))
                 {
@@ -336,7 +336,7 @@ namespace WindowsFormsApplication1
                 // system language.
                 SecurityIdentifier securityIdentifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
                 string everyone = securityIdentifier.Translate(typeof(NTAccount)).ToString();
-                if (this.onOrOffFolder(environmentVariable, everyone, FileSystemRights.WriteData | FileSystemRights.AppendData))
+                if (this.onOrOffFolder(hosts, everyone, FileSystemRights.WriteData | FileSystemRights.AppendData))
                 {
                     this.checkBox14.ForeColor = Color.DarkGreen;
                     this.checkBox14.Checked = true;
@@ -557,27 +557,27 @@ namespace WindowsFormsApplication1
         /// </summary>
         private void balon(string modo)
         {
-            string str = "WinLockLess está activo ";
+            string title = "WinLockLess está activo ";
             if (this.protegerToolStripMenuItem.Checked)
             {
                 if (this.IsElevated)
                 {
-                    str += "y ha protegido el sistema por completo";
+                    title += "y ha protegido el sistema por completo";
                 }
                 else
                 {
-                    str += "y ha protegido el sistema para este usuario";
+                    title += "y ha protegido el sistema para este usuario";
                 }
             }
             else if (this.revertirToolStripMenuItem1.Checked)
             {
-                str += "pero NO ha protegido el sistema";
+                title += "pero NO ha protegido el sistema";
             }
             else
             {
-                str += "con la última configuración aplicada";
+                title += "con la última configuración aplicada";
             }
-            this.notifyIcon1.BalloonTipTitle = str;
+            this.notifyIcon1.BalloonTipTitle = title;
             if (string.Compare(modo, "version") == 0)
             {
                 this.notifyIcon1.BalloonTipText = "Comprobando si existen nuevas versiones...";
@@ -784,12 +784,12 @@ namespace WindowsFormsApplication1
                     MessageBox.Show("No se ha podido crear una rama que no existe para protegerla. Probablemente por falta de permisos (lo que no es necesariamente malo). A continuación se muestran más detalles:\n\n" + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
-                string b = Environment.UserDomainName + "\\" + Environment.UserName;
+                string user = Environment.UserDomainName + "\\" + Environment.UserName;
                 RegistrySecurity registrySecurity = key2.GetAccessControl(AccessControlSections.Access);
                 RegistrySecurity registrySecurity2 = key.GetAccessControl(AccessControlSections.Access);
                 // ContainerInherit carries the deny onto subkeys under the key. A removal matches
                 // a rule with these same rights, so permisos must equal what was added.
-                RegistryAccessRule accessRule = new RegistryAccessRule(b, permisos, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Deny);
+                RegistryAccessRule accessRule = new RegistryAccessRule(user, permisos, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Deny);
                 if (addorremove == "add")
                 {
                     registrySecurity.ModifyAccessRule(AccessControlModification.Add, accessRule, out modified);
