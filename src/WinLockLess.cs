@@ -642,10 +642,9 @@ namespace WindowsFormsApplication1
         }
 
         /// <summary>
-        /// Wired to CheckStateChanged; this undoes a check made without elevation. The two handlers
-        /// below do the same.
+        /// This undoes a check made without elevation. The two handlers below do the same.
         /// </summary>
-        private void checkBox3_CheckedChanged(object sender, EventArgs e)
+        private void checkBox3_CheckStateChanged(object sender, EventArgs e)
         {
             if (this.checkBox3.Checked & !this.IsElevated)
             {
@@ -654,7 +653,7 @@ namespace WindowsFormsApplication1
             }
         }
 
-        private void checkBox4_CheckedChanged(object sender, EventArgs e)
+        private void checkBox4_CheckStateChanged(object sender, EventArgs e)
         {
             if (this.checkBox4.Checked & !this.IsElevated)
             {
@@ -663,7 +662,7 @@ namespace WindowsFormsApplication1
             }
         }
 
-        private void checkBox5_CheckedChanged(object sender, EventArgs e)
+        private void checkBox5_CheckStateChanged(object sender, EventArgs e)
         {
             if (this.checkBox5.Checked & !this.IsElevated)
             {
@@ -1061,7 +1060,7 @@ namespace WindowsFormsApplication1
         /// A user close becomes a hide to the tray. Application.Exit and shutdown close with other
         /// reasons and pass through.
         /// </summary>
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void WinLockLess_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (e.CloseReason == CloseReason.UserClosing)
             {
@@ -1103,17 +1102,17 @@ namespace WindowsFormsApplication1
             this.cambiarBoton();
         }
 
-        private void checkBox3_CheckedChanged_1(object sender, EventArgs e)
+        private void checkBox3_CheckedChanged(object sender, EventArgs e)
         {
             this.cambiarBoton();
         }
 
-        private void checkBox4_CheckedChanged_1(object sender, EventArgs e)
+        private void checkBox4_CheckedChanged(object sender, EventArgs e)
         {
             this.cambiarBoton();
         }
 
-        private void checkBox5_CheckedChanged_1(object sender, EventArgs e)
+        private void checkBox5_CheckedChanged(object sender, EventArgs e)
         {
             this.cambiarBoton();
         }
@@ -1261,8 +1260,8 @@ namespace WindowsFormsApplication1
             this.checkBox3.Text = "Proteger \"Winlogon\" de la máquina";
             this.toolTip1.SetToolTip(this.checkBox3, "Niega los permisos de crear subclave y establecer valor para la rama\r\nHKLM\\Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon\r\nTanto para las ramas nativas de 32 bits como las de 64.\r\n\r\n");
             this.checkBox3.UseVisualStyleBackColor = true;
-            this.checkBox3.CheckedChanged += new EventHandler(this.checkBox3_CheckedChanged_1);
-            this.checkBox3.CheckStateChanged += new EventHandler(this.checkBox3_CheckedChanged);
+            this.checkBox3.CheckedChanged += new EventHandler(this.checkBox3_CheckedChanged);
+            this.checkBox3.CheckStateChanged += new EventHandler(this.checkBox3_CheckStateChanged);
             this.checkBox4.AutoSize = true;
             this.checkBox4.ForeColor = Color.Maroon;
             this.checkBox4.Location = new Point(6, 36);
@@ -1272,8 +1271,8 @@ namespace WindowsFormsApplication1
             this.checkBox4.Text = "Proteger \"Run\" de la máquina";
             this.toolTip1.SetToolTip(this.checkBox4, "Niega los permisos de crear subclave y establecer valor para la rama\r\nHKLM\\Software\\Microsoft\\Windows\\CurrentVersion\\Run\r\nTanto para las ramas nativas de 32 bits como las de 64.");
             this.checkBox4.UseVisualStyleBackColor = true;
-            this.checkBox4.CheckedChanged += new EventHandler(this.checkBox4_CheckedChanged_1);
-            this.checkBox4.CheckStateChanged += new EventHandler(this.checkBox4_CheckedChanged);
+            this.checkBox4.CheckedChanged += new EventHandler(this.checkBox4_CheckedChanged);
+            this.checkBox4.CheckStateChanged += new EventHandler(this.checkBox4_CheckStateChanged);
             this.checkBox5.AutoSize = true;
             this.checkBox5.ForeColor = Color.Maroon;
             this.checkBox5.Location = new Point(6, 53);
@@ -1283,8 +1282,8 @@ namespace WindowsFormsApplication1
             this.checkBox5.Text = "Proteger \"SafeBoot\" (F8, Modo seguro)";
             this.toolTip1.SetToolTip(this.checkBox5, "Niega los permisos de borrar en la rama del registro:\r\nSYSTEM\\CurrentControlSet\\Control\\SafeBoot\r\n");
             this.checkBox5.UseVisualStyleBackColor = true;
-            this.checkBox5.CheckedChanged += new EventHandler(this.checkBox5_CheckedChanged_1);
-            this.checkBox5.CheckStateChanged += new EventHandler(this.checkBox5_CheckedChanged);
+            this.checkBox5.CheckedChanged += new EventHandler(this.checkBox5_CheckedChanged);
+            this.checkBox5.CheckStateChanged += new EventHandler(this.checkBox5_CheckStateChanged);
             this.contextMenuStrip2.Items.AddRange(new ToolStripItem[]
             {
                 this.elevarToolStripMenuItem,
@@ -1508,7 +1507,7 @@ namespace WindowsFormsApplication1
             base.Icon = (Icon)componentResourceManager.GetObject("$this.Icon");
             base.Name = "WinLockLess";
             this.Text = "WinLockLess";
-            base.FormClosing += new FormClosingEventHandler(this.Form1_FormClosing);
+            base.FormClosing += new FormClosingEventHandler(this.WinLockLess_FormClosing);
             base.Resize += new EventHandler(this.WinLockLess_Resize);
             ((ISupportInitialize)this.pictureBox1).EndInit();
             this.contextMenuStrip2.ResumeLayout(false);
