@@ -8,7 +8,6 @@ namespace WindowsFormsApplication1
     using System.Drawing;
     using System.IO;
     using System.Reflection;
-    using System.Runtime.CompilerServices;
     using System.Security.AccessControl;
     using System.Security.Principal;
     using System.Windows.Forms;
